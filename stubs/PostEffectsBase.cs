@@ -18,7 +18,7 @@ namespace UnityStandardAssets.ImageEffects
 				isSupported = false;
 				return null;
 			}
-			return material != null && material.shader == shader ? material : new Material (shader);
+			return material ?? new Material (shader);
 		}
 
 		protected void ReportAutoDisable ()

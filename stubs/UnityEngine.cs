@@ -75,7 +75,6 @@ namespace UnityEngine
 
 	public class Material (Shader shader)
 	{
-		public Shader shader = shader;
 		public Dictionary<string, object> properties = new ();
 
 		public void SetVector (string name, Vector4 value) => properties[name] = value;
