@@ -47,7 +47,7 @@ namespace UnityStandardAssets.ImageEffects
 
 		private Vector2 Fish (Vector2 uv, Vector2 res, float intensity)
 		{
-			uv /= Mathf.Sqrt (1.0f - uv.x*uv.x*intensity-uv.y*uv.y*intensity);
+			uv /= Mathf.Sqrt (Mathf.Max (1.0f - uv.x*uv.x*intensity-uv.y*uv.y*intensity, 0.01f));
 			return new Vector2 (res.x / (uv.x * res.y), 1.0f / uv.y);
 		}
 

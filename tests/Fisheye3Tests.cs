@@ -22,8 +22,11 @@ public class Fisheye3Tests
 	}
 
 	[Fact]
-	public void CornerScalesBothAxesAlike () =>
+	public void CornerScalesBothAxesAlike ()
+	{
 		Assert.Contains ("culls with 0.44721365 0.44721365", Run ("0.25", "0", "900", "900"));
+		Assert.DoesNotContain ("NaN", Run ("0.5", "0", "1800", "900"));
+	}
 
 	[Fact]
 	public void NoShaderDisablesTheEffectAndCopiesTheFrame ()
