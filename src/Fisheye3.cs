@@ -111,8 +111,8 @@ namespace UnityStandardAssets.ImageEffects
 				return;
 			}
 
-			float x = (float)camera.pixelWidth;
-			float y = (float)camera.pixelHeight;
+			float x = camera.pixelWidth;
+			float y = camera.pixelHeight;
 			fisheyeMaterial.SetVector("_BeforeFish",new Vector4(2.0f, 2.0f, -x, -y) / y);
 			fisheyeMaterial.SetVector ("_AfterFish", new Vector4 (param.z * y / x, param.w, (x / x), 1) * 0.5f);
 			fisheyeMaterial.SetVector ("_Params", new Vector4 ( param.y / 16.0f, -param.y/2, Mathf.Pow (2, param.y/16.0f), param.x));
